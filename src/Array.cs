@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Array : MonoBehaviour
+{
+	public GameObject m_Camera;
+
+	private Vector3 pp;
+
+	public Array()
+	{
+	}
+
+	public virtual void Start()
+	{
+		this.pp = this.gameObject.transform.position;
+	}
+
+	public virtual void Update()
+	{
+		int columns = 4;
+		int rows = 3;
+		float framesPerSecond = 10f;
+		int frame = (int)(Time.time * framesPerSecond);
+		frame %= columns * rows;
+		Vector2 size = new Vector2(1f / (float)columns, 1f / (float)rows);
+		int column = frame % columns;
+		int row = frame / columns;
+		Vector2 offset = new Vector2((float)column * size.x, 1f - size.y - (float)row * size.y);
+		this.renderer.material.SetTextureOffset("_MainTex", offset);
+		this.renderer.material.SetTextureScale("_MainTex", size);
+	}
+}

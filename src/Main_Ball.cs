@@ -219,6 +219,28 @@ public class Main_Ball : MonoBehaviour {
         private int [] m_HelpInfo = new int[10];
     #endregion
 
+    #region // Start
+
+        public virtual void Start()
+        {
+            BallTransform = MainRole.transform;
+            BallRigidbody = MainRole.rigidbody;
+            m_BackgroundMusic = audio;
+
+            var resolution = Screen.currentResolution;
+
+            m_ScreenWidth = resolution.width > resolution.height ? resolution.width : resolution.height;
+            m_ScreenHeight = m_ScreenWidth == resolution.width ? resolution.height : resolution.width;
+
+            for (var i = 0; i < 11; i++) m_StageTexture[i] = Stages[i].texture;
+
+            InitData();
+            GUISize();
+            ShowStagesMenu(true);
+        }
+
+    #endregion
+
     #region // Init Data
 
         public virtual void InitData()
@@ -1660,6 +1682,7 @@ public class Main_Ball : MonoBehaviour {
         {
             vv.y = vv.y - 0.19f;
             m_CurrentStartPos = vv;
+            m_CP_BallStatus = m_Current_BallStatus;
         }
 
 

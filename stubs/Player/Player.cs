@@ -97,8 +97,7 @@ public class Player
 		{
 			case "click":
 				float x, y;
-				bool point = w.Length == 3 && float.TryParse(w[1], out x) && float.TryParse(w[2], out y);
-				Press(point ? new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0) : ScreenPoint(Named(name)));
+				Press(w.Length == 3 && float.TryParse(w[1], out x) && float.TryParse(w[2], out y) ? new Vector3(x, y, 0) : ScreenPoint(Named(name)));
 				Release();
 				break;
 			case "hold":
@@ -118,8 +117,9 @@ public class Player
 				Input.acceleration = new Vector3(Number(w, 1), Number(w, 2), Number(w, 3));
 				break;
 			case "key":
-				Input.keys.Add(Word(w, 1));
-				Frames(Number(w, 2));
+				float seconds = Number(w, 2);
+				Input.keys.Add(w[1]);
+				Frames(seconds);
 				Input.keys.Remove(w[1]);
 				break;
 			case "wait":

@@ -63,7 +63,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
 	}
 
 	public static class Physics
@@ -91,7 +90,7 @@ namespace UnityEngine
 					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
-				if (near <= far) hits.Add(new RaycastHit { collider = o.collider, distance = near });
+				if (near <= far) hits.Add(new RaycastHit { collider = o.collider });
 			}
 			return hits.ToArray();
 		}
@@ -110,7 +109,6 @@ namespace UnityEngine
 		public Texture GetTexture(string name) { return (Texture)values[name]; }
 		public Vector2 GetTextureOffset(string name) { return (Vector2)values[name + " offset"]; }
 		public Vector2 GetTextureScale(string name) { return (Vector2)values[name + " scale"]; }
-		public Color GetColor(string name) { return (Color)values[name]; }
 	}
 
 	public class Renderer : Component

@@ -33,7 +33,7 @@ public sealed class Game : IDisposable
 		Run("click Stages[" + (stage - 1) + "]", "click StartGamebtn", "wait 1.1");
 	}
 
-	public GameObject this[string name] { get { return Engine.objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).First(); } }
+	public GameObject this[string name] { get { return Player.Named(name); } }
 
 	public string Output { get { return output.ToString(); } }
 

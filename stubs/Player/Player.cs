@@ -126,8 +126,9 @@ public class Player
 				Frames(Number(w, 1));
 				break;
 			case "touch":
-				if (!Named(name).activeInHierarchy) throw new ArgumentException(name + " is not in play");
-				Engine.Enter(Named("Ball"), Named(name));
+				var trigger = Named(name);
+				if (!trigger.activeInHierarchy) throw new ArgumentException(name + " is not in play");
+				Engine.Enter(Named("Ball"), trigger);
 				Frame();
 				break;
 			case "leave":
@@ -156,7 +157,7 @@ public class Player
 	}
 
 	// The first active object of that name in the scene, else the first inactive one.
-	static GameObject Named(string name)
+	public static GameObject Named(string name)
 	{
 		if (name == "") throw new ArgumentException("a name is missing");
 		var o = Engine.objects.Where(x => x.name == name).OrderBy(x => !x.activeInHierarchy).FirstOrDefault();

@@ -120,7 +120,7 @@ public static class Scenes
 			Make("End_Pos", new Vector3(40, 1, 50 * i), main.m_Scene[i].transform);
 			Make("Target_Tag", new Vector3(40, 1, 50 * i), main.m_Scene[i].transform, "Target_Tag").AddComponent<Collider>();
 		}
-		BuildFirstStage(main.m_Scene[0].transform, role, camera);
+		BuildFirstStage(main.m_Scene[0].transform, role);
 
 		var sprite = Make("Sprite", new Vector3(2, 3, 5));
 		sprite.AddComponent<Renderer>();
@@ -143,7 +143,7 @@ public static class Scenes
 	}
 
 	// The checkpoint, the flower, the movable object and a trigger for each other tag that the ball knows.
-	static void BuildFirstStage(Transform stage, GameObject role, GameObject camera)
+	static void BuildFirstStage(Transform stage, GameObject role)
 	{
 		var checkpoint = Make("CheckPoint", new Vector3(20, 1, 0), stage, "CheckPoint_Tag");
 		checkpoint.AddComponent<Collider>();

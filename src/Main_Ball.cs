@@ -686,6 +686,7 @@ public class Main_Ball : MonoBehaviour {
                     var num = 9552;
 
                     m_StarWidth = 0;
+                    m_StarHeight = 0;
 
                     Mission.enabled = bShow;
                     Mission_ReTry.enabled = bShow;
@@ -782,6 +783,7 @@ public class Main_Ball : MonoBehaviour {
                             {
                                 m_Score[CurrentIndex] = m_StageScore;
                                 m_StarNum[CurrentIndex] = star_num;
+                                num = m_StageScore;
 
                                 var first = Mathf.FloorToInt(CurrentIndex / 10);
                                 var last = CurrentIndex % 10;
@@ -827,6 +829,7 @@ public class Main_Ball : MonoBehaviour {
                             var tt = num % 10;
                             num = Mathf.FloorToInt(num/10);
                             Mission_H[3 - i].texture = m_NumFont[tt];
+                            Mission_N[i].texture = m_NumFont[0];
                         }
                     }
 

@@ -26,6 +26,9 @@ public class Rules
 				Assert.Contains("Score_00=" + t[3] + "\n", g.Saved);
 				g.Run("click Mission_ReTry");
 			}
+			// a failure after those wins shows a score of nought, not the last win's
+			for (var i = 0; i < 3; i++) g.Run("click StartGamebtn", "wait 1.1", "touch OutBound", "leave OutBound");
+			Assert.Equal(Enumerable.Repeat("m_NumFont[0]", 4), new[] { 0, 1, 2, 3 }.Select(i => g.Showing("Mission_N[" + i + "]")));
 		}
 	}
 

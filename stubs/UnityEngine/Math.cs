@@ -68,7 +68,7 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		N.Quaternion Num { get { return new N.Quaternion(x, y, z, w); } }
+		internal N.Quaternion Num { get { return new N.Quaternion(x, y, z, w); } }
 		static Quaternion From(N.Quaternion q) { return new Quaternion(q.X, q.Y, q.Z, q.W); }
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -178,7 +178,7 @@ namespace UnityEngine
 		// Rotation, then translation; no scale.
 		internal static Matrix4x4 Pose(Vector3 position, Quaternion rotation)
 		{
-			var r = new Matrix4x4 { m = N.Matrix4x4.Transpose(N.Matrix4x4.CreateFromQuaternion(new N.Quaternion(rotation.x, rotation.y, rotation.z, rotation.w))) };
+			var r = new Matrix4x4 { m = N.Matrix4x4.Transpose(N.Matrix4x4.CreateFromQuaternion(rotation.Num)) };
 			r[0, 3] = position.x;
 			r[1, 3] = position.y;
 			r[2, 3] = position.z;

@@ -24,10 +24,10 @@ public class Array : MonoBehaviour
 		float framesPerSecond = 10f;
 		int frame = (int)(Time.time * framesPerSecond);
 		frame %= columns * rows;
-		Vector2 size = new Vector2(1f / (float)columns, 1f / (float)rows);
+		Vector2 size = new Vector2(1f / columns, 1f / rows);
 		int column = frame % columns;
 		int row = frame / columns;
-		Vector2 offset = new Vector2((float)column * size.x, 1f - size.y - (float)row * size.y);
+		Vector2 offset = new Vector2(column * size.x, 1f - size.y - row * size.y);
 		this.renderer.material.SetTextureOffset("_MainTex", offset);
 		this.renderer.material.SetTextureScale("_MainTex", size);
 	}

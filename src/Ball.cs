@@ -131,7 +131,7 @@ public class Ball : MonoBehaviour
 	public virtual void SetPosition(Vector3 pos)
 	{
 		this.BallRigidbody.isKinematic = false;
-		this.BallRigidbody.velocity = new Vector3((float)0, (float)0, (float)0);
+		this.BallRigidbody.velocity = Vector3.zero;
 		this.BallTransform.position = pos;
 		this.BallRigidbody.isKinematic = true;
 	}

@@ -65,7 +65,7 @@ public class ChangeBall : MonoBehaviour
 			{
 				this.MainRole.rigidbody.isKinematic = false;
 			}
-			else if (this.nTime > (float)3)
+			else if (this.nTime > 3)
 			{
 				this.AnimationIndex = 1;
 				this.MainRole.BroadcastMessage("ChangeBall", this.m_FlowerType);

@@ -41,7 +41,7 @@ public class MainMenu_Ball : MonoBehaviour
 				Application.Quit();
 			}
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			this.hits = Physics.RaycastAll(Camera.mainCamera.transform.position, ray.direction, (float)20);
+			this.hits = Physics.RaycastAll(Camera.mainCamera.transform.position, ray.direction, 20);
 			if (this.hits.Length > 0)
 			{
 				i = 0;
@@ -59,7 +59,7 @@ public class MainMenu_Ball : MonoBehaviour
 		this.g.x = -Input.acceleration.y;
 		this.g.y = Input.acceleration.z;
 		this.g.z = Input.acceleration.x;
-		this.m_Ball.rigidbody.AddForce(new Vector3(this.g.x, this.g.y, this.g.z) * (float)10000, ForceMode.Force);
+		this.m_Ball.rigidbody.AddForce(this.g * 10000, ForceMode.Force);
 	}
 
 	public virtual void OnGUI()

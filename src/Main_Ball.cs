@@ -176,7 +176,7 @@ public class Main_Ball : MonoBehaviour {
         
         private int        m_BallForce = 1000;
 
-        private object     m_bMissionSuccess;
+        private bool       m_bMissionSuccess;
         private bool       m_bAssignAng = false;
         private int        m_AssignScreenDirect;
 
@@ -693,7 +693,7 @@ public class Main_Ball : MonoBehaviour {
 
                     if (bShow)
                     {
-                        if (System.Convert.ToBoolean(m_bMissionSuccess) || CurrentIndex < CurrentMaxIndex - 1)
+                        if (m_bMissionSuccess || CurrentIndex < CurrentMaxIndex - 1)
                         {
                             if (CurrentIndex != MaxNumIndex - 1)
                             {
@@ -733,7 +733,7 @@ public class Main_Ball : MonoBehaviour {
 
                     num = m_Score[CurrentIndex];
 
-                    if (System.Convert.ToBoolean(m_bMissionSuccess))
+                    if (m_bMissionSuccess)
                     {
                         Mission_Success.enabled = bShow;
                         Mission_Failure.enabled = false;
@@ -762,9 +762,9 @@ public class Main_Ball : MonoBehaviour {
                                                         
                             var seedSroce = m_SeedNum * 100;
 
-                            m_StageScore = (int)((calcScore + seedSroce) * 3);
+                            m_StageScore = (calcScore + seedSroce) * 3;
 
-                            var aa = (float)(calcScore / (m_CheckPointNum + 1));
+                            var aa = calcScore / (m_CheckPointNum + 1);
 
                             var star_num = 0;
 
@@ -971,7 +971,7 @@ public class Main_Ball : MonoBehaviour {
                         break;
 
                     case 3:
-                        if (System.Convert.ToBoolean(m_bMissionSuccess))
+                        if (m_bMissionSuccess)
                         {
                             SubGameResultOperateAnimation();
                         }
@@ -1208,7 +1208,7 @@ public class Main_Ball : MonoBehaviour {
 
             public virtual void SubGameResultOperate()
             {
-                if (System.Convert.ToBoolean(m_bMissionSuccess) && (CurrentIndex + 1) == CurrentMaxIndex && (CurrentIndex+1) < MaxNumIndex)
+                if (m_bMissionSuccess && (CurrentIndex + 1) == CurrentMaxIndex && (CurrentIndex+1) < MaxNumIndex)
                 {
                     CurrentMaxIndex++;
                     PlayerPrefs.SetInt("CurrentMaxIndex", CurrentMaxIndex);
@@ -1230,7 +1230,7 @@ public class Main_Ball : MonoBehaviour {
                 {
                     if (Mission_NextLevel.HitTest(Input.mousePosition))
                     {
-                        if (System.Convert.ToBoolean(m_bMissionSuccess) || CurrentIndex < CurrentMaxIndex - 1)
+                        if (m_bMissionSuccess || CurrentIndex < CurrentMaxIndex - 1)
                         {
                             CurrentIndex++;
                             CurrentIndex = CurrentIndex < MaxNumIndex ? CurrentIndex : MaxNumIndex - 1;

@@ -102,7 +102,6 @@ public class Main_Ball : MonoBehaviour {
         private float      phi = 0;
         private Vector3    g;
 
-        private Vector3    kk;
         private float      x, y, z;
 
         private float      turnAngle = 0.0f;
@@ -261,7 +260,7 @@ public class Main_Ball : MonoBehaviour {
                     var first = Mathf.FloorToInt(i / 10);
                     var last = i % 10;
 
-                    var index = string.Empty + first + string.Empty + last;
+                    var index = string.Empty + first + last;
 
                     m_Score[ i ] = PlayerPrefs.GetInt("Score_" + index);
                     m_StarNum[i] = PlayerPrefs.GetInt("StarNum_" + index);
@@ -278,7 +277,7 @@ public class Main_Ball : MonoBehaviour {
                     var first = Mathf.FloorToInt(i / 10);
                     var last = i % 10;
 
-                    var index = string.Empty + first + string.Empty + last;
+                    var index = string.Empty + first + last;
 
                     PlayerPrefs.SetInt("Score_" + index, 0);
                     PlayerPrefs.SetInt("StarNum_" + index, 0);
@@ -329,11 +328,6 @@ public class Main_Ball : MonoBehaviour {
 
         public virtual void GUISize()
         {
-            kk.x = m_ScreenWidth; kk.y = m_ScreenHeight;
-
-            var Width = kk.x * 0.15f;
-            var Height = kk.y * 0.25f;
-
             Rect inset;
 
             #region // Pause Menu
@@ -341,8 +335,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Back Menu
 
                 inset = PauseMenu_BackMenu.pixelInset;
-                inset.width = Width = kk.x * 0.15f;
-                inset.height = Height = kk.y * 0.25f;
+                inset.width = m_ScreenWidth * 0.15f;
+                inset.height = m_ScreenHeight * 0.25f;
                 PauseMenu_BackMenu.pixelInset = inset;
 
                 #endregion
@@ -350,8 +344,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Replay Menu
 
                 inset = PauseMenu_Replay.pixelInset;
-                inset.width = Width = kk.x * 0.15f;
-                inset.height = Height = kk.y * 0.25f;
+                inset.width = m_ScreenWidth * 0.15f;
+                inset.height = m_ScreenHeight * 0.25f;
                 PauseMenu_Replay.pixelInset = inset;
 
                 #endregion
@@ -359,8 +353,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Restart Menu
 
                 inset = PauseMenu_Restart.pixelInset;
-                inset.width = Width = kk.x * 0.15f;
-                inset.height = Height = kk.y * 0.25f;
+                inset.width = m_ScreenWidth * 0.15f;
+                inset.height = m_ScreenHeight * 0.25f;
                 PauseMenu_Restart.pixelInset = inset;
                 #endregion
             #endregion
@@ -370,24 +364,24 @@ public class Main_Ball : MonoBehaviour {
                 #region // Game Pause
 
                 inset = GStatus_Pause.pixelInset;
-                inset.width = Width = kk.x * 0.1f;
-                inset.height = Height = kk.y * 0.167f;
+                inset.width = m_ScreenWidth * 0.1f;
+                inset.height = m_ScreenHeight * 0.167f;
                 GStatus_Pause.pixelInset = inset;
                 #endregion
 
                 #region // Game Time
 
                 inset = GStatus_Time.pixelInset;
-                inset.width = Width = kk.x * 0.1f;
-                inset.height = Height = kk.y * 0.167f;
+                inset.width = m_ScreenWidth * 0.1f;
+                inset.height = m_ScreenHeight * 0.167f;
                 GStatus_Time.pixelInset = inset;
                 #endregion
 
                 #region // Game Camera
 
                 inset = GStatus_Camera.pixelInset;
-                inset.width = Width = kk.x * 0.1f;
-                inset.height = Height = kk.y * 0.167f;
+                inset.width = m_ScreenWidth * 0.1f;
+                inset.height = m_ScreenHeight * 0.167f;
                 GStatus_Camera.pixelInset = inset;
                 #endregion
                 
@@ -395,15 +389,15 @@ public class Main_Ball : MonoBehaviour {
 
                 #region // Seed 01
                 inset = GStatus_Seed01.pixelInset;
-                inset.width = Width = kk.x * 0.075f;
-                inset.height = Height = kk.y * 0.125f;
+                inset.width = m_ScreenWidth * 0.075f;
+                inset.height = m_ScreenHeight * 0.125f;
                 GStatus_Seed01.pixelInset = inset;
                 #endregion
 
                 #region // Seed 02
                 inset = GStatus_Seed02.pixelInset;
-                inset.width = Width = kk.x * 0.075f;
-                inset.height = Height = kk.y * 0.125f;
+                inset.width = m_ScreenWidth * 0.075f;
+                inset.height = m_ScreenHeight * 0.125f;
                 GStatus_Seed02.pixelInset = inset;
                 #endregion
 
@@ -411,15 +405,15 @@ public class Main_Ball : MonoBehaviour {
 
                 #region // DropDown
                 inset = GStatus_DropDown.pixelInset;
-                inset.width = Width = kk.x * 0.5f;
-                inset.height = Height = kk.y * 0.25f;
+                inset.width = m_ScreenWidth * 0.5f;
+                inset.height = m_ScreenHeight * 0.25f;
                 GStatus_DropDown.pixelInset = inset;
                 #endregion
 
                 #region // Start Game
                 inset = StartGamebtn.pixelInset;
-                inset.width = Width = kk.x * 0.5f;
-                inset.height = Height = kk.y * 0.25f;
+                inset.width = m_ScreenWidth * 0.5f;
+                inset.height = m_ScreenHeight * 0.25f;
                 StartGamebtn.pixelInset = inset;
                 #endregion
 
@@ -427,22 +421,22 @@ public class Main_Ball : MonoBehaviour {
 
                 #region // Stage 01
                 inset = GStatus_Level01.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 GStatus_Level01.pixelInset = inset;
                 #endregion
 
                 #region // Stage 02
                 inset = GStatus_Level02.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 GStatus_Level02.pixelInset = inset;
                 #endregion
 
                 #region // Stage Sub
                 inset = GStatus_Level_Sub.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 GStatus_Level_Sub.pixelInset = inset;
                 #endregion
 
@@ -450,8 +444,8 @@ public class Main_Ball : MonoBehaviour {
 
                 #region // Informatiom
                 inset = GStatus_Info.pixelInset;
-                inset.width = Width = kk.x * 0.625f;
-                inset.height = Height = kk.y * 0.52f;
+                inset.width = m_ScreenWidth * 0.625f;
+                inset.height = m_ScreenHeight * 0.52f;
                 GStatus_Info.pixelInset = inset;
                 #endregion
 
@@ -462,8 +456,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission MMenu 
 
                 inset = Mission_MMenu.pixelInset;
-                inset.width = Width = kk.x * 0.125f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.125f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_MMenu.pixelInset = inset;
                     
                 #endregion
@@ -471,8 +465,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission Next Level
 
                 inset = Mission_NextLevel.pixelInset;
-                inset.width = Width = kk.x * 0.125f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.125f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_NextLevel.pixelInset = inset;
 
 
@@ -481,8 +475,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission Retry
 
                 inset = Mission_ReTry.pixelInset;
-                inset.width = Width = kk.x * 0.125f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.125f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_ReTry.pixelInset = inset;
 
                 #endregion
@@ -490,8 +484,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission Success
 
                 inset = Mission_Success.pixelInset;
-                inset.width = Width = kk.x * 0.375f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.375f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_Success.pixelInset = inset;
 
                 #endregion
@@ -499,8 +493,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission Failure
 
                 inset = Mission_Failure.pixelInset;
-                inset.width = Width = kk.x * 0.375f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.375f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_Failure.pixelInset = inset;
 
                 #endregion
@@ -508,8 +502,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission Score
 
                 inset = Mission_Score.pixelInset;
-                inset.width = Width = kk.x * 0.15f;
-                inset.height = Height = kk.y * 0.125f;
+                inset.width = m_ScreenWidth * 0.15f;
+                inset.height = m_ScreenHeight * 0.125f;
                 Mission_Score.pixelInset = inset;
 
                 #endregion
@@ -517,8 +511,8 @@ public class Main_Ball : MonoBehaviour {
                 #region // Mission HScore
 
                 inset = Mission_HScore.pixelInset;
-                inset.width = Width = kk.x * 0.15f;
-                inset.height = Height = kk.y * 0.125f;
+                inset.width = m_ScreenWidth * 0.15f;
+                inset.height = m_ScreenHeight * 0.125f;
                 Mission_HScore.pixelInset = inset;
 
                 #endregion
@@ -527,23 +521,23 @@ public class Main_Ball : MonoBehaviour {
 
                 #region // Mission Level01
                 inset = Mission_Level01.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 Mission_Level01.pixelInset = inset;
 
                 #endregion
 
                 #region // Mission Level02
                 inset = Mission_Level02.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 Mission_Level02.pixelInset = inset;
                 #endregion
 
                 #region // Mission Level_Sub
                 inset = Mission_Level_Sub.pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 Mission_Level_Sub.pixelInset = inset;
                 #endregion
 
@@ -554,46 +548,46 @@ public class Main_Ball : MonoBehaviour {
             for (var i = 0; i < 3 * 10; i++)
             {
                 inset = m_StarGUI[i].pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.067f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.067f;
                 m_StarGUI[i].pixelInset = inset;
             }
 
             for (var i = 0; i < 3; i++)
             {
                 inset = Mission_Star[i].pixelInset;
-                inset.width = Width = kk.x * 0.125f;
-                inset.height = Height = kk.y * 0.208f;
+                inset.width = m_ScreenWidth * 0.125f;
+                inset.height = m_ScreenHeight * 0.208f;
                 Mission_Star[i].pixelInset = inset;
             }
 
             for (var i = 0; i < 4; i++)
             {
                 inset = Mission_N[i].pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.08f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.08f;
                 Mission_N[i].pixelInset = inset;
 
                 inset = Mission_H[i].pixelInset;
-                inset.width = Width = kk.x * 0.04f;
-                inset.height = Height = kk.y * 0.08f;
+                inset.width = m_ScreenWidth * 0.04f;
+                inset.height = m_ScreenHeight * 0.08f;
                 Mission_H[i].pixelInset = inset;
             }
 
-            m_ResultPosX = (int)(kk.x / 2);
-            m_ResultPosY = (int)(kk.y / 2);
+            m_ResultPosX = (int)(m_ScreenWidth / 2);
+            m_ResultPosY = (int)(m_ScreenHeight / 2);
                         
             for (var i = 0; i < 10; i++)
             {
                 inset = Stages[i].pixelInset;
-                inset.width = Width = m_ScreenWidth * 0.125f;
-                inset.height = Height = m_ScreenHeight * 0.167f;
+                inset.width = m_ScreenWidth * 0.125f;
+                inset.height = m_ScreenHeight * 0.167f;
                 Stages[i].pixelInset = inset;
             }
 
             inset = Stages[11].pixelInset;
-            inset.width = Width = m_ScreenWidth * 0.25f;
-            inset.height = Height = m_ScreenHeight * 0.146f;
+            inset.width = m_ScreenWidth * 0.25f;
+            inset.height = m_ScreenHeight * 0.146f;
             Stages[11].pixelInset = inset;
             
         }
@@ -683,8 +677,6 @@ public class Main_Ball : MonoBehaviour {
 
                 public virtual void ShowGameResultMenu(bool bShow)
                 {
-                    var num = 9552;
-
                     m_StarWidth = 0;
                     m_StarHeight = 0;
 
@@ -731,7 +723,7 @@ public class Main_Ball : MonoBehaviour {
 
                     Mission_Level02.texture = m_NumFont[CurrentIndex + 1];
 
-                    num = m_Score[CurrentIndex];
+                    var num = m_Score[CurrentIndex];
 
                     if (m_bMissionSuccess)
                     {
@@ -744,11 +736,8 @@ public class Main_Ball : MonoBehaviour {
 
                             var inset = Mission_Star[i].pixelInset;
 
-                            var width = 0;
-                            inset.width = width ;
-
-                            var height = 0;
-                            inset.height = height;
+                            inset.width = 0;
+                            inset.height = 0;
 
                             Mission_Star[i].pixelInset = inset;
                         }
@@ -788,7 +777,7 @@ public class Main_Ball : MonoBehaviour {
                                 var first = Mathf.FloorToInt(CurrentIndex / 10);
                                 var last = CurrentIndex % 10;
 
-                                var index = string.Empty + first + string.Empty + last;
+                                var index = string.Empty + first + last;
 
                                 PlayerPrefs.SetInt("Score_" + index, m_StageScore);
                                 PlayerPrefs.SetInt("StarNum_" + index, star_num);
@@ -806,11 +795,8 @@ public class Main_Ball : MonoBehaviour {
 
                             var inset = Mission_Star[i].pixelInset;
 
-                            var width = 0;
-                            inset.width = width;
-
-                            var height = 0;
-                            inset.height = height;
+                            inset.width = 0;
+                            inset.height = 0;
 
                             Mission_Star[i].pixelInset = inset;
                         }
@@ -855,8 +841,6 @@ public class Main_Ball : MonoBehaviour {
 
                 public virtual void ShowStagesMenu(bool bShow)
                 {
-                    var bCheck = true;
-
                     StagesMenu.enabled = bShow;
 
                     var viewIndex = 0;
@@ -870,7 +854,7 @@ public class Main_Ball : MonoBehaviour {
                             m_StarGUI[viewIndex + 1].enabled = bShow;
                             m_StarGUI[viewIndex + 2].enabled = bShow;
                             
-                            if (i < CurrentMaxIndex && bShow == bCheck)
+                            if (i < CurrentMaxIndex && bShow)
                             {
                                 Stages[i].texture = m_StageTexture[i];
 
@@ -1286,15 +1270,8 @@ public class Main_Ball : MonoBehaviour {
                     if (m_StarHeight > 0.208f) m_StarHeight = 0.208f;
 
                     var inset = Mission_Star[m_StarIndex].pixelInset;
-
-                    var width = m_ScreenWidth * m_StarWidth;
-                    inset.width = width;
-                    Mission_Star[m_StarIndex].pixelInset = inset;
-
-                    inset = Mission_Star[m_StarIndex].pixelInset;
-
-                    var height = m_ScreenHeight * m_StarHeight;
-                    inset.height = height;
+                    inset.width = m_ScreenWidth * m_StarWidth;
+                    inset.height = m_ScreenHeight * m_StarHeight;
                     Mission_Star[m_StarIndex].pixelInset = inset;
 
                     if (m_StarIndex < 2 && 

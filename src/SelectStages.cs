@@ -58,28 +58,15 @@ public class SelectStages : MonoBehaviour
 		for(i = 0; i < 10; ++i)
 		{
 			//Stages
-			{
-				float width = m_ScreenWidth * 0.125f;
-				
-				Rect rect = Stages[i].pixelInset;
-				rect.width = width;
-				Stages[i].pixelInset = rect;				
-				float height = m_ScreenHeight * 0.167f;
-				rect = Stages[i].pixelInset;
-				rect.height = height;
-				Stages[i].pixelInset = rect;		
-			}
+			Rect rect = Stages[i].pixelInset;
+			rect.width = m_ScreenWidth * 0.125f;
+			rect.height = m_ScreenHeight * 0.167f;
+			Stages[i].pixelInset = rect;
 		}
 		//Return Button	
-		float buttonWidth = m_ScreenWidth * 0.2f;
-		
 		Rect buttonRect = MainMenu_btn.pixelInset;
-		buttonRect.width = buttonWidth;
-		MainMenu_btn.pixelInset = buttonRect;			
-		
-		float buttonHeight = m_ScreenHeight * 0.104f;
-		buttonRect = MainMenu_btn.pixelInset;
-		buttonRect.height = buttonHeight;
-		MainMenu_btn.pixelInset = buttonRect;			
+		buttonRect.width = m_ScreenWidth * 0.2f;
+		buttonRect.height = m_ScreenHeight * 0.104f;
+		MainMenu_btn.pixelInset = buttonRect;
 	}
 }

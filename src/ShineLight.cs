@@ -48,8 +48,6 @@ public class ShineLight : MonoBehaviour {
 			
 			Vector3 scale = m_CircleLight.transform.localScale;
 			scale.x = m_CurrentScale;
-			m_CircleLight.transform.localScale = scale;
-			scale = m_CircleLight.transform.localScale;
 			scale.z = m_CurrentScale;
 			m_CircleLight.transform.localScale = scale;
 			
@@ -132,8 +130,6 @@ public class ShineLight : MonoBehaviour {
 		m_CircleLight.renderer.materials[1].SetColor("_Color", m_Color);
 		Vector3 scale = m_CircleLight.transform.localScale;
 		scale.x = m_CurrentScale;
-		m_CircleLight.transform.localScale = scale;
-		scale = m_CircleLight.transform.localScale;
 		scale.z = m_CurrentScale;
 		m_CircleLight.transform.localScale = scale;
 		

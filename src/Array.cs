@@ -6,7 +6,7 @@ public class Array : MonoBehaviour
 {
 	public GameObject m_Camera;
 
-	private Vector3 pp;
+	private Vector3 m_StartPos;
 
 	public Array()
 	{
@@ -14,7 +14,7 @@ public class Array : MonoBehaviour
 
 	public virtual void Start()
 	{
-		this.pp = this.gameObject.transform.position;
+		this.m_StartPos = this.gameObject.transform.position;
 	}
 
 	public virtual void Update()

@@ -66,9 +66,9 @@ public class Ball : MonoBehaviour
 		{
 			if (other.collider.tag == "Flower_Tag")
 			{
-				GameObject gameObject = GameObject.Find("flowerCube");
+				GameObject flowerCube = GameObject.Find("flowerCube");
 				print("flower....");
-				gameObject.BroadcastMessage("flower_Init");
+				flowerCube.BroadcastMessage("flower_Init");
 				return;
 			}
 			if (other.collider.tag == "OutBound")

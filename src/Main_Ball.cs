@@ -749,21 +749,21 @@ public class Main_Ball : MonoBehaviour {
                             var calcScore = (int)(200 * (m_CheckPointNum + 1) - m_GameTime);
                             if (calcScore < 0) calcScore = 0;
                                                         
-                            var seedSroce = m_SeedNum * 100;
+                            var seedScore = m_SeedNum * 100;
 
-                            m_StageScore = (calcScore + seedSroce) * 3;
+                            m_StageScore = (calcScore + seedScore) * 3;
 
-                            var aa = calcScore / (m_CheckPointNum + 1);
+                            var scorePerSection = calcScore / (m_CheckPointNum + 1);
 
                             var star_num = 0;
 
-                            if (aa >= 90 && aa < 115)
+                            if (scorePerSection >= 90 && scorePerSection < 115)
                                 star_num = 1;
 
-                            else if (aa >= 115 && aa < 145)
+                            else if (scorePerSection >= 115 && scorePerSection < 145)
                                 star_num = 2;
 
-                            else if (aa >= 145)
+                            else if (scorePerSection >= 145)
                                 star_num = 3;
 
                             m_CurrentStarNum = star_num;
@@ -812,9 +812,9 @@ public class Main_Ball : MonoBehaviour {
 
                         if (bShow)
                         {
-                            var tt = num % 10;
+                            var digit = num % 10;
                             num = Mathf.FloorToInt(num/10);
-                            Mission_H[3 - i].texture = m_NumFont[tt];
+                            Mission_H[3 - i].texture = m_NumFont[digit];
                             Mission_N[i].texture = m_NumFont[0];
                         }
                     }
@@ -1250,14 +1250,14 @@ public class Main_Ball : MonoBehaviour {
                     m_CurrentScore += 17;
                     if (m_CurrentScore > m_StageScore) m_CurrentScore = m_StageScore;
 
-                    var aa = m_CurrentScore; var tt = 0;
+                    var rest = m_CurrentScore;
 
                     for (var i = 0; i < 4; i++)
                     {
-                        tt = aa % 10;
-                        aa = Mathf.FloorToInt(aa / 10);
+                        var digit = rest % 10;
+                        rest = Mathf.FloorToInt(rest / 10);
 
-                        Mission_N[3 - i].texture = m_NumFont[tt];
+                        Mission_N[3 - i].texture = m_NumFont[digit];
                     }
                 }
 
@@ -1535,15 +1535,13 @@ public class Main_Ball : MonoBehaviour {
 
         public virtual void put_out(int num, int PosX, int PosY)
         {
-            var nn = 0;
-            var pp = num.ToString();
+            var digits = num.ToString();
 
-            for (var i = 0; i < pp.Length; i++)
+            for (var i = 0; i < digits.Length; i++)
             {
-                nn = pp[i];
-                nn -= 48;
+                var digit = digits[i] - 48;
 
-                Graphics.DrawTexture(new Rect(PosX + (32 * i), PosY, 32, 32), m_NumFont[nn]);
+                Graphics.DrawTexture(new Rect(PosX + (32 * i), PosY, 32, 32), m_NumFont[digit]);
             }
         }
         #endregion
@@ -1658,10 +1656,10 @@ public class Main_Ball : MonoBehaviour {
         #endregion
 
         #region // Change StartPos
-        public virtual void ChangeStartPos(Vector3 vv)
+        public virtual void ChangeStartPos(Vector3 pos)
         {
-            vv.y = vv.y - 0.19f;
-            m_CurrentStartPos = vv;
+            pos.y = pos.y - 0.19f;
+            m_CurrentStartPos = pos;
             m_CP_BallStatus = m_Current_BallStatus;
         }
 
@@ -1686,15 +1684,13 @@ public class Main_Ball : MonoBehaviour {
         #region // Print Out Number
         public virtual void PrintOutNumber(int num, int PosX, int PosY)
         {
-            var nn = 0;
-            var pp = num.ToString();
+            var digits = num.ToString();
 
-            for (var i = 0; i < pp.Length; i++)
+            for (var i = 0; i < digits.Length; i++)
             {
-                nn = pp[i];
-                nn -= 48;
+                var digit = digits[i] - 48;
 
-                Graphics.DrawTexture(new Rect(PosX + (32 * i), PosY, 32, 32), m_NumFont[nn]);
+                Graphics.DrawTexture(new Rect(PosX + (32 * i), PosY, 32, 32), m_NumFont[digit]);
             }
         }
         #endregion

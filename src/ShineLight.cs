@@ -12,7 +12,7 @@ public class ShineLight : MonoBehaviour {
 	public GameObject m_objLight;
 	public AudioClip Sound01;
 	public GameObject m_CircleLight;
-	private Vector3 pp;
+	private Vector3 m_StartPos;
 	private GameObject m_Camera;
 	private bool bAppear = true;
 	private float m_CurrentScale = 40;
@@ -21,7 +21,7 @@ public class ShineLight : MonoBehaviour {
 	private GameObject GM;
 	// Use this for initialization
 	void Start () {
-		pp = gameObject.transform.position;
+		m_StartPos = gameObject.transform.position;
 
 		m_Camera = GameObject.Find("Main Camera");
 		GM = GameObject.Find("GM");
@@ -69,7 +69,7 @@ public class ShineLight : MonoBehaviour {
 			Vector3 pos = m_Camera.transform.position;
 			// Using the checkpoint's own height for the look target keeps the sprite from tilting
 			// up or down.
-			pos.y = pp.y;
+			pos.y = m_StartPos.y;
 			m_objLight.transform.LookAt(pos, new Vector3(0,1,0));
 
 			// Calculate index

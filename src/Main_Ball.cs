@@ -156,7 +156,7 @@ public class Main_Ball : MonoBehaviour {
 
         private float      m_CurrentCameraCenter_Ang = 0;
 
-        private int        m_RoatedDirect = 1;
+        private int        m_RotatedDirect = 1;
         private int        m_ScreenDirect = 0;
         private bool       Adjust = true;
 
@@ -208,7 +208,7 @@ public class Main_Ball : MonoBehaviour {
 
         #region //For DropDown
         public  ParticleSystem   m_objParticle;
-        private Vector3          m_CurrentVeloicty;
+        private Vector3          m_CurrentVelocity;
         #endregion
 
         #region // Store the Gui Position And Size
@@ -646,7 +646,7 @@ public class Main_Ball : MonoBehaviour {
 
             #region //Pause Menu
 
-                public virtual void ShowPuaseMenu(bool bShow)
+                public virtual void ShowPauseMenu(bool bShow)
                 {
                     PauseMenu.enabled = bShow;
 
@@ -1105,7 +1105,7 @@ public class Main_Ball : MonoBehaviour {
 
             m_CurrentCameraCenter_Ang = 0;
             
-            m_RoatedDirect = 1;
+            m_RotatedDirect = 1;
             m_bCameraMoveUp = false;
 
             RTime = 0;
@@ -1160,7 +1160,7 @@ public class Main_Ball : MonoBehaviour {
         {            
             if (PauseMenu_Replay.HitTest(Input.mousePosition))
             {
-                ShowPuaseMenu(false);
+                ShowPauseMenu(false);
 
                 m_Camera.audio.clip = m_ClickSound;
                 m_Camera.audio.Play();
@@ -1169,7 +1169,7 @@ public class Main_Ball : MonoBehaviour {
             else if (PauseMenu_Restart.HitTest(Input.mousePosition))
             {
                 RestartStatus();
-                ShowPuaseMenu(false);
+                ShowPauseMenu(false);
 
                 m_Camera.audio.clip = m_ClickSound;
                 m_Camera.audio.Play();
@@ -1177,7 +1177,7 @@ public class Main_Ball : MonoBehaviour {
 
             else if (PauseMenu_BackMenu.HitTest(Input.mousePosition))
             {
-                ShowPuaseMenu(false);
+                ShowPauseMenu(false);
 
                 ShowGameStatusMenu(false);
                 ShowStagesMenu(true);
@@ -1322,7 +1322,7 @@ public class Main_Ball : MonoBehaviour {
             if (GStatus_Pause.HitTest(Input.mousePosition))
             {
                 ShowGameStatusMenu(false);
-                ShowPuaseMenu(true);
+                ShowPauseMenu(true);
             }
 
             else if (GStatus_Camera.HitTest(Input.mousePosition))
@@ -1367,7 +1367,7 @@ public class Main_Ball : MonoBehaviour {
                 {
                     m_bMouseClick = false;
                     m_bCameraMove = true;
-                    m_RoatedDirect = 1;
+                    m_RotatedDirect = 1;
                     m_CurrentCameraCenter_Ang = 0;
                 }
 
@@ -1410,7 +1410,7 @@ public class Main_Ball : MonoBehaviour {
                 {
                     m_bMouseClick = false;
                     m_bCameraMove = true;
-                    m_RoatedDirect = -1;
+                    m_RotatedDirect = -1;
                     m_CurrentCameraCenter_Ang = 0;
                 }
 
@@ -1418,7 +1418,7 @@ public class Main_Ball : MonoBehaviour {
                 {
                     m_bMouseClick = false;
                     m_bCameraMove = true;
-                    m_RoatedDirect = 1;
+                    m_RotatedDirect = 1;
                     m_CurrentCameraCenter_Ang = 0;
                 }
                 #endregion
@@ -1465,11 +1465,11 @@ public class Main_Ball : MonoBehaviour {
                 if (m_CurrentCameraCenter_Ang > 90)
                 {
                     m_CurrentCameraCenter_Ang = 0;
-                    m_CameraCenter_Ang += 90 * m_RoatedDirect;
+                    m_CameraCenter_Ang += 90 * m_RotatedDirect;
 
                     m_bCameraMove = false;
 
-                    if (m_RoatedDirect == 1)
+                    if (m_RotatedDirect == 1)
                     {
                         m_ScreenDirect++;
                         m_ScreenDirect = m_ScreenDirect <= 3 ? m_ScreenDirect : 0;
@@ -1482,7 +1482,7 @@ public class Main_Ball : MonoBehaviour {
                     }
                 }
 
-                deltaAng = m_CameraCenter_Ang + m_CurrentCameraCenter_Ang * m_RoatedDirect;
+                deltaAng = m_CameraCenter_Ang + m_CurrentCameraCenter_Ang * m_RotatedDirect;
                 m_CameraCenter.transform.rotation = Quaternion.Euler(0, deltaAng, 0);
                 
             }
@@ -1717,7 +1717,7 @@ public class Main_Ball : MonoBehaviour {
                 GStatus_Info.enabled = false;
 
                 BallRigidbody.isKinematic = false;
-                BallRigidbody.velocity = m_CurrentVeloicty;
+                BallRigidbody.velocity = m_CurrentVelocity;
 
                 GameStatus = 2;
             }
@@ -1737,7 +1737,7 @@ public class Main_Ball : MonoBehaviour {
                 GStatus_Info.enabled = true;
                 GStatus_Info.texture = m_TeachImage[index];
 
-                m_CurrentVeloicty = BallRigidbody.velocity;
+                m_CurrentVelocity = BallRigidbody.velocity;
 
                 BallRigidbody.isKinematic = true;
 

@@ -8,10 +8,6 @@ public class Array : MonoBehaviour
 
 	private Vector3 m_StartPos;
 
-	public Array()
-	{
-	}
-
 	public virtual void Start()
 	{
 		this.m_StartPos = this.gameObject.transform.position;

@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class Butterfly : MonoBehaviour
 {
-	public Butterfly()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}

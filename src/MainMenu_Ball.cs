@@ -16,10 +16,6 @@ public class MainMenu_Ball : MonoBehaviour
 
 	private RaycastHit hit;
 
-	public MainMenu_Ball()
-	{
-	}
-
 	public virtual void Start()
 	{
 		Screen.sleepTimeout = -1;
